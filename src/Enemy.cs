@@ -20,6 +20,8 @@ public class Enemy : MonoBehaviour {
 
     private bool isDamaging;
 
+    private Coroutine damageRoutine;
+
     private Vector3 previousPosition;
 
     // Start is called before the first frame update
@@ -55,15 +57,14 @@ public class Enemy : MonoBehaviour {
     private void OnTriggerEnter2D(Collider2D collision) {
         // The isDamaging check keeps a second overlap from starting a parallel damage loop.
         if (collision.CompareTag("Player") && collision.GetComponent<Health>() != null && !isDamaging) {
-            StartCoroutine(DamageOverTime(collision.GetComponent<Health>()));
+            damageRoutine = StartCoroutine(DamageOverTime(collision.GetComponent<Health>()));
         }
     }
 
     private void OnTriggerExit2D(Collider2D collision) {
         if (collision.CompareTag("Player") && isDamaging) {
-            // This passes a new enumerator rather than the running one; the loop actually ends
-            // because isDamaging is cleared below.
-            StopCoroutine(DamageOverTime(collision.GetComponent<Health>()));
+            // Stops the running loop, so that a new contact starts the only one.
+            StopCoroutine(damageRoutine);
             isDamaging = false;
         }
     }
