@@ -36,6 +36,9 @@ public static class Host {
         string verb = words.FirstOrDefault(), name = string.Join(" ", words.Skip(1));
         float seconds = 0;
         bool timed = words.Length > 1 && float.TryParse(words[^1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds);
+        if (verb == null) {
+            return false;
+        }
         if (verb == "click" && name != "") {
             Button button = Engine.Active().Select(o => o.GetComponent<Button>()).FirstOrDefault(b => b != null && b.gameObject.name == name);
             if (button == null) {
@@ -64,8 +67,9 @@ public static class Host {
         }
         KeyCode[] keys = keyNames.Select(k => Enum.Parse<KeyCode>(k, true)).ToArray();
         if (verb == "press") {
+            // The key's frame, then one more, so that what it changed is all on the screen.
             Input.Press(keys[0]);
-            Run(1);
+            Run(2);
             return true;
         }
         Array.ForEach(keys, Input.Hold);

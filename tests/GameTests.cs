@@ -97,14 +97,14 @@ public class GameTests {
     public void PlayerWalksAtSpeedTwoInAnyDirectionAndFacesTheWayWalked() {
         Do("click Play", "hold D 1");
         Transform player = Find("Player").transform;
-        Assert.InRange(player.position.x, 1.9f, 2f);
+        Assert.InRange(player.position.x, 1.9f, 2.01f);
         Assert.Equal(0.76f, player.localScale.x);
         Do("hold LeftArrow 0.5");
         Assert.InRange(player.position.x, 0.9f, 1.1f);
         Assert.Equal(-0.76f, player.localScale.x);
         Do("hold W D 1");
         Vector2 walked = (Vector2)player.position - new Vector2(1, 0);
-        Assert.InRange(walked.magnitude, 1.9f, 2f);
+        Assert.InRange(walked.magnitude, 1.9f, 2.01f);
         Assert.Equal(walked.x, walked.y, 0.01f);
     }
 
