@@ -67,7 +67,7 @@ public static class Scenes {
         hearts.emptyHeart = new Sprite { name = "empty" };
         hearts.hearts = new Image[5];
         for (int i = 0; i < hearts.hearts.Length; i++) {
-            hearts.hearts[i] = new GameObject("Heart" + (i + 1)) { transform = { parent = hud.transform } }.AddComponent<Image>();
+            hearts.hearts[i] = Child("Heart" + (i + 1), hud.transform).AddComponent<Image>();
             hearts.hearts[i].sprite = hearts.fullHeart;
         }
         MakeButton("Pause", hud.transform, pauseManager.openPausePanel);
@@ -98,8 +98,7 @@ public static class Scenes {
     /// A sprite with a circle collider; facing scale 0.76, as the scripts flip it.
     /// </summary>
     static GameObject Drawn(string name, Transform parent, float x, float y, float radius) {
-        GameObject drawn = new GameObject(name);
-        drawn.transform.parent = parent;
+        GameObject drawn = Child(name, parent);
         drawn.transform.position = new Vector3(x, y);
         drawn.transform.localScale = new Vector3(0.76f, 0.76f, 1);
         drawn.AddComponent<SpriteRenderer>();
@@ -107,15 +106,17 @@ public static class Scenes {
         return drawn;
     }
 
+    static GameObject Child(string name, Transform parent) => new GameObject(name) { transform = { parent = parent } };
+
     static Text Label(string name, Transform parent, string text) {
-        Text label = new GameObject(name) { transform = { parent = parent } }.AddComponent<Text>();
+        Text label = Child(name, parent).AddComponent<Text>();
         label.text = text;
         return label;
     }
 
     static Button MakeButton(string name, Transform parent, UnityAction onClick, bool labelled = true) {
         Button button = labelled ? Label(name, parent, name).gameObject.AddComponent<Button>()
-            : new GameObject(name) { transform = { parent = parent } }.AddComponent<Button>();
+            : Child(name, parent).AddComponent<Button>();
         button.onClick.AddListener(onClick);
         return button;
     }
@@ -123,7 +124,7 @@ public static class Scenes {
     /// <summary>
     /// Sets a private [SerializeField] field, as the inspector does.
     /// </summary>
-    static void SetField(object target, string field, object value) {
+    public static void SetField(object target, string field, object value) {
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }
 }

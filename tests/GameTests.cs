@@ -132,7 +132,7 @@ public class GameTests {
         Assert.Equal(2f, (float)Field(spawner, "enemyInterval"), 0.001f);
         Do("wait 0.2");
         Assert.Equal(1.8f, (float)Field(spawner, "enemyInterval"), 0.001f);
-        spawner.GetType().GetField("increaseInterval", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(spawner, 1f);
+        Scenes.SetField(spawner, "increaseInterval", 1f);
         spawnerObject.SetActive(false);
         spawnerObject.SetActive(true);
         Do("wait 10");
