@@ -42,6 +42,11 @@ public class Enemy : MonoBehaviour {
     }
 
     private void Swarm() {
+        // The player is destroyed on death, and then there is nothing left to chase.
+        if (player == null) {
+            return;
+        }
+
         // MoveTowards never overshoots the target, so the enemy stops on the player instead of
         // passing through.
         transform.position = Vector2.MoveTowards(transform.position, player.transform.position, speed * Time.deltaTime);   

@@ -12,6 +12,8 @@ public class GameOver : MonoBehaviour
     public PlayerHealthHeart hearts;
     public Health playerHealth; // Reference to the player's health script
 
+    private Coroutine gameOverRoutine;
+
     // Start is called before the first frame update
     void Start(){
 
@@ -35,15 +37,16 @@ public class GameOver : MonoBehaviour
             // Clears the first heart directly, since the heart UI may not have drawn the final
             // loss.
             hearts.hearts[0].sprite = hearts.emptyHeart;
-            // Runs on every frame while dead, so several delayed loads can be queued before the
-            // scene changes.
+            // Runs on every frame while dead; GameIsOver starts the delayed load only once.
             GameIsOver();
         }
     }
 
     private void GameIsOver(){
         // Load the game over scene
-        StartCoroutine(LoadGameOverSceneWithDelay());
+        if (gameOverRoutine == null){
+            gameOverRoutine = StartCoroutine(LoadGameOverSceneWithDelay());
+        }
     }
 
     private IEnumerator LoadGameOverSceneWithDelay()

@@ -58,8 +58,8 @@ public class Health : MonoBehaviour
         StartCoroutine(VisualIndicator(Color.red));
 
         // Every death adds a point, including the player's own, which ScoreManager later takes
-        // back.
-        if(health <= 0){
+        // back; a hit on an object that is already dead adds none.
+        if(health <= 0 && !Dead){
             Meninggoy();
             // Destroy is deferred to frame end, so this call still runs on the live object.
             scoreManager.AddScore();

@@ -20,8 +20,8 @@ public class Opacity_script : MonoBehaviour
 
 	void OnTriggerEnter2D(Collider2D other){
 		if(other.gameObject.tag == "Player"){
-            // Fades are not stopped, so quick enter and exit can run both at once and fight over
-            // alpha.
+            // Fades are not stopped, so quick enter and exit can run both at once; the later one
+            // ends last and sets its own alpha.
             StartCoroutine(Alpha1());
 		}
 	}
@@ -38,7 +38,6 @@ public class Opacity_script : MonoBehaviour
 
 		while(time < duration)
 		{
-			// The loop ends before t reaches 1, so the alpha may stop just short of 0.5.
 			float alpha = Mathf.Lerp(1, 0.5f, time / duration);
 			Color newColor = mysprite.color;
 			newColor.a = alpha;
@@ -46,6 +45,11 @@ public class Opacity_script : MonoBehaviour
 			time += Time.deltaTime;			
             yield return null;
 		}
+
+		// The loop stops short of t = 1, so the end alpha is set here.
+		Color endColor = mysprite.color;
+		endColor.a = 0.5f;
+		mysprite.color = endColor;
     }
 
 	private IEnumerator Alpha2()
@@ -54,7 +58,6 @@ public class Opacity_script : MonoBehaviour
 
 		while(time < duration)
 		{
-			// As above, the alpha may stop just short of 1.
 			float alpha = Mathf.Lerp(0.5f, 1, time / duration);
 			Color newColor = mysprite.color;
 			newColor.a = alpha;
@@ -62,6 +65,11 @@ public class Opacity_script : MonoBehaviour
 			time += Time.deltaTime;			
             yield return null;
 		}
+
+		// As above, the end alpha is set here.
+		Color endColor = mysprite.color;
+		endColor.a = 1;
+		mysprite.color = endColor;
     }
 
 }

@@ -59,13 +59,13 @@ public class WrongIndicator : MonoBehaviour
         // Fade the text out (opacity 0).
         yield return ChangeOpacity(textComponent.color, new Color(originalColor.r, originalColor.g, originalColor.b, 0f));
 
-        // Mark the transition as complete.
-        transitionCoroutine = null;
-
-        // The reference is already cleared, so a new flash starting here is not stopped, and this
-        // routine still hides the text half a second later.
+        // The reference is cleared only after the text is hidden, so a new flash starting during
+        // this wait stops this routine first.
         yield return new WaitForSeconds(0.5f);
         textComponent.gameObject.SetActive(false);
+
+        // Mark the transition as complete.
+        transitionCoroutine = null;
     }
 
     /// <summary>
