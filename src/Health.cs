@@ -60,7 +60,7 @@ public class Health : MonoBehaviour
         // Every death adds a point, including the player's own, which ScoreManager later takes
         // back; a hit on an object that is already dead adds none.
         if(health <= 0 && !Dead){
-            Meninggoy();
+            Die();
             // Destroy is deferred to frame end, so this call still runs on the live object.
             scoreManager.AddScore();
         }
@@ -79,7 +79,7 @@ public class Health : MonoBehaviour
         health += amount;
     }
 
-    private void Meninggoy(){
+    private void Die(){
         Debug.Log("Dead");
         Dead = true;
         // The object is gone after this frame, so isDead can only be read in the same frame.
