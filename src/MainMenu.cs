@@ -8,7 +8,7 @@ using UnityEngine.UI;
 public class MainMenu : MonoBehaviour
 {
     public Text HighscoreText;
-    private SaveSystem Load;
+    private SaveSystem saveSystem;
 
     public void PlayGame()
     {
@@ -24,8 +24,8 @@ public class MainMenu : MonoBehaviour
     void Start()
     {
         // Needs a GameObject named exactly "SaveSystem" in the menu scene.
-        Load = GameObject.Find("SaveSystem").GetComponent<SaveSystem>();
-        HighscoreText.text = $"Highest score: " + Load.LoadHighScore().ToString();    
+        saveSystem = GameObject.Find("SaveSystem").GetComponent<SaveSystem>();
+        HighscoreText.text = "Highest score: " + saveSystem.LoadHighScore();    
     }
     
 }
