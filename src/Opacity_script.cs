@@ -22,17 +22,17 @@ public class Opacity_script : MonoBehaviour
 		if(other.gameObject.tag == "Player"){
             // Fades are not stopped, so quick enter and exit can run both at once; the later one
             // ends last and sets its own alpha.
-            StartCoroutine(Alpha1());
+            StartCoroutine(FadeToHalf());
 		}
 	}
 
 	void OnTriggerExit2D(Collider2D other){
 		if(other.gameObject.tag == "Player"){
-            StartCoroutine(Alpha2());
+            StartCoroutine(FadeToFull());
 		}
 	}
 
-	private IEnumerator Alpha1()
+	private IEnumerator FadeToHalf()
 	{
 		float time = 0;
 
@@ -52,7 +52,7 @@ public class Opacity_script : MonoBehaviour
 		mysprite.color = endColor;
     }
 
-	private IEnumerator Alpha2()
+	private IEnumerator FadeToFull()
 	{
 		float time = 0;
 
