@@ -30,7 +30,7 @@ public class ScoreManager : MonoBehaviour
         score += 1;
     }
 
-    public int ParseScore(){
+    public int GetScore(){
         return score;
     }
 
